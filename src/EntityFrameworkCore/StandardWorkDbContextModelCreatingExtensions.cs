@@ -8,7 +8,6 @@ using Jalrinix.StandardWork.Exec.Result;
 using Jalrinix.StandardWork.Exec.Statistics;
 using Jalrinix.StandardWork.Exec.WorkAudits;
 using Jalrinix.StandardWork.Exec.WorkResults;
-using Jalrinix.StandardWork.Exec.WorkResultsEvent;
 using Jalrinix.StandardWork.InspectResults;
 using Jalrinix.StandardWork.WorkDesign;
 using Jalrinix.StandardWork.WorkDesign.Conditions;
@@ -218,9 +217,9 @@ public static class StandardWorkDbContextModelCreatingExtensions
             // The TaskGroup navigation is loaded through TaskGroupId, and the index below serves
             // that lookup.
             b.HasOne(x => x.TaskGroup).WithMany().HasForeignKey(x => x.TaskGroupId);
-            // Conditions reference their task by TaskId. The Condition mapping declares the same
-            // link from the other side with the same key.
-            b.HasMany<Condition>().WithOne().HasForeignKey(x => x.TaskId);
+            // Conditions reference their task by TaskId and load through Conditions. The Condition
+            // mapping declares the same link from the other side with the same key.
+            b.HasMany(x => x.Conditions).WithOne().HasForeignKey(x => x.TaskId);
 
             b.Property(x => x.DeviceId).HasColumnName(nameof(WorkTask.DeviceId));
             b.Property(x => x.DataListId).HasColumnName(nameof(WorkTask.DataListId));
@@ -250,8 +249,8 @@ public static class StandardWorkDbContextModelCreatingExtensions
             b.ConfigureFullAuditedAggregateRoot();
             b.ConfigureMultiTenant();
             b.Property(x => x.Name).HasColumnName(nameof(DataList.Name));
-            // Items are linked by DataListId only, with no navigation on DataList.
-            b.HasMany<DataListItem>().WithOne().HasForeignKey(x => x.DataListId);
+            // Items are linked by DataListId and load through Items, with no navigation back.
+            b.HasMany(x => x.Items).WithOne().HasForeignKey(x => x.DataListId);
             b.HasIndex(x => x.CreationTime);
         });
 
@@ -271,10 +270,10 @@ public static class StandardWorkDbContextModelCreatingExtensions
             b.ConfigureFullAuditedAggregateRoot();
             b.ConfigureMultiTenant();
 
-            // A condition's actions are linked by ConditionId, and the action type has no
-            // navigation back.
-            b.HasMany<ConditionAction>().WithOne().HasForeignKey(x => x.ConditionId);
-            b.HasOne<WorkTask>().WithMany().HasForeignKey(x => x.TaskId);
+            // A condition's actions are linked by ConditionId and load through Actions, and the
+            // action type has no navigation back.
+            b.HasMany(x => x.Actions).WithOne().HasForeignKey(x => x.ConditionId);
+            b.HasOne<WorkTask>().WithMany(x => x.Conditions).HasForeignKey(x => x.TaskId);
 
             b.Property(x => x.ConditionName).HasColumnName(nameof(Condition.ConditionName));
             b.Property(x => x.Expression).HasColumnName(nameof(Condition.Expression));

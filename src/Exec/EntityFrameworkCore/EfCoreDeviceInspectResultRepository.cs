@@ -1,7 +1,6 @@
 using Jalrinix.StandardWork.EntityFrameworkCore;
 using Jalrinix.StandardWork.Exec.DeviceResults;
 using Jalrinix.StandardWork.Exec.Result;
-using Jalrinix.Utility;
 using Microsoft.EntityFrameworkCore;
 using System;
 using System.Collections.Generic;
@@ -87,8 +86,9 @@ namespace Jalrinix.StandardWork.Exec.EntityFrameworkCore
         /// <param name="skipCount">跳过记录数</param>
         public async Task<List<DeviceInspectResult>> GetListAsync(string filter = "", Guid? workResultIdentity = null, Guid? workId = null, Guid? deviceId = null, Guid? userId = null, int status = 1, ResultStatus? resultStatus = null, DateTime? beginTime = null, DateTime? endTime = null, string sorting = nameof(DeviceInspectResult.CreationTime), int maxResultCount = int.MaxValue, int skipCount = default, CancellationToken cancellationToken = default)
         {
-            // Sorting is a dynamic expression string parsed at run time, so it must name a
-            // property of DeviceInspectResult. Null falls back to CreationTime. Paging runs after
+            // The filters are those of GetCountAsync. Sorting is a dynamic expression string
+            // parsed at run time, so it must name a property of DeviceInspectResult. Null falls
+            // back to CreationTime. Paging runs after
             // ordering, so skipCount 20 with maxResultCount 10 returns the 21st to 30th rows. Rows
             // are read without tracking, so changes made to them are not saved through this
             // context.
@@ -98,6 +98,7 @@ namespace Jalrinix.StandardWork.Exec.EntityFrameworkCore
                  .WhereIf(workResultIdentity != null, x => x.WorkResultIdentity == workResultIdentity)
                  .WhereIf(userId != null, x => x.CreatorId != null && x.CreatorId == userId.Value)
                  .WhereIf(deviceId != null, x => x.DeviceId == deviceId)
+                 .WhereIf(status == 1, x => x.Status == status)
                 .WhereIf(resultStatus != null, x => (int?)x.ResultStatus == (int?)resultStatus)
                  .WhereIf(beginTime != null, x => x.CreationTime >= beginTime.Value)
                  .WhereIf(endTime != null, x => x.CreationTime <= endTime.Value)

@@ -7,6 +7,7 @@ using Microsoft.EntityFrameworkCore;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Linq.Dynamic.Core;
 using System.Threading;
 using System.Threading.Tasks;
 using Volo.Abp.Domain.Repositories;
@@ -22,9 +23,9 @@ namespace Jalrinix.StandardWork.Exec.InspectResults
         }
 
         /// <summary>
-        /// Results are paged after ordering by CreationTime so pages stay stable between calls; the
-        /// defaults of skip 0 and int.MaxValue return every match. The sorting argument is accepted
-        /// but not applied.
+        /// Results are paged after ordering by sorting, a Dynamic LINQ order that is CreationTime
+        /// when blank, so pages stay stable between calls; the defaults of skip 0 and int.MaxValue
+        /// return every match.
         /// </summary>
         public async Task<List<InspectResult>> GetListAsync(Guid? workId = null, Guid? deviceId = null, Guid? inspectItemId = null,
             Guid? workResultIdentity = null, NoteType? type = null, string sorting = null, int maxResultCount = int.MaxValue, int skipCount = 0,
@@ -34,7 +35,7 @@ namespace Jalrinix.StandardWork.Exec.InspectResults
 
             return await queryable
                 .Include(x=>x.FileTokens)
-                .OrderBy(x=>x.CreationTime)
+                .OrderBy(sorting.IsNullOrWhiteSpace() ? nameof(InspectResult.CreationTime) : sorting)
                 .PageBy(skipCount, maxResultCount)
                 .ToListAsync(cancellationToken).ConfigureAwait(false);
         }

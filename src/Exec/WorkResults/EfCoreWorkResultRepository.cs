@@ -1,5 +1,4 @@
 using Jalrinix.StandardWork.EntityFrameworkCore;
-using Jalrinix.StandardWork.Exec.WorkResults.Dto;
 using Microsoft.EntityFrameworkCore;
 using System;
 using System.Collections.Generic;
@@ -8,8 +7,6 @@ using System.Linq.Dynamic.Core;
 using System.Threading;
 using System.Threading.Tasks;
 using Jalrinix.Common.Abstractions.SeverityLevels;
-using Jalrinix.Extensions;
-using Jalrinix.StandardWork.Exec.WorkGroups;
 using Volo.Abp.DependencyInjection;
 using Volo.Abp.Domain.Repositories.EntityFrameworkCore;
 using Volo.Abp.EntityFrameworkCore;

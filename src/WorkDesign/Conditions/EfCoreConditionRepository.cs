@@ -58,8 +58,8 @@ public class EfCoreConditionRepository : EfCoreRepository<IStandardWorkDbContext
     }
 
     /// <summary>
-    /// maxResultCount and skipCount are accepted but not applied, so every matching condition is
-    /// returned, unordered, with Actions.
+    /// Matching conditions with Actions, ordered by SortNum and paged by skipCount and
+    /// maxResultCount.
     /// </summary>
     public async Task<IList<Condition>> GetListAsync(Guid? workTaskId = null, Guid? inspectItemId = null,
         int maxResultCount = int.MaxValue, int skipCount = 0,
@@ -67,7 +67,8 @@ public class EfCoreConditionRepository : EfCoreRepository<IStandardWorkDbContext
     {
         return await (await GetQueryableAsync()).WhereIf(workTaskId.HasValue, x => x.TaskId == workTaskId)
             .WhereIf(inspectItemId.HasValue, x => x.InspectItemId == inspectItemId)
-            .Include(x => x.Actions).ToListAsync(GetCancellationToken(cancellationToken)).ConfigureAwait(false);
+            .Include(x => x.Actions).OrderBy(x => x.SortNum).PageBy(skipCount, maxResultCount)
+            .ToListAsync(GetCancellationToken(cancellationToken)).ConfigureAwait(false);
     }
 
     /// <summary>

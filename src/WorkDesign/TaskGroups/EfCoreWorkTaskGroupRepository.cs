@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Jalrinix.StandardWork.EntityFrameworkCore;
 using Jalrinix.StandardWork.Exec.Result;
-using Jalrinix.StandardWork.WorkDesign.Contracts.TaskGroups;
 using Microsoft.EntityFrameworkCore;
 using System.Threading.Tasks;
 using System.Threading;

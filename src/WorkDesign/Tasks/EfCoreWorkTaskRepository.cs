@@ -10,8 +10,6 @@ using Volo.Abp.Domain.Repositories;
 using Volo.Abp.Domain.Repositories.EntityFrameworkCore;
 using Volo.Abp.EntityFrameworkCore;
 using System.Linq.Expressions;
-using Volo.Abp.Guids;
-using Volo.Abp.Timing;
 using Jalrinix.StandardWork.WorkDesign.Works;
 using Jalrinix.StandardWork.WorkDesign.TaskGroups;
 using Microsoft.Extensions.Logging;

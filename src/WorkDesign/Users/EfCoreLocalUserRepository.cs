@@ -5,7 +5,6 @@ using Microsoft.EntityFrameworkCore;
 using Volo.Abp;
 using Jalrinix.AbpExtensions.Users;
 using Jalrinix.AbpExtensions.Users.EntityFrameworkCore;
-using Volo.Abp.Linq;
 using Volo.Abp.EntityFrameworkCore.PostgreSql;
 using Volo.Abp.EntityFrameworkCore;
 

@@ -14,7 +14,6 @@ using Volo.Abp;
 using Volo.Abp.Domain.Repositories.EntityFrameworkCore;
 using Volo.Abp.EntityFrameworkCore;
 using Volo.Abp.EntityFrameworkCore.PostgreSql;
-using Volo.Abp.Linq;
 
 namespace Jalrinix.StandardWork.WorkDesign.Works;
 

@@ -1,0 +1,7 @@
+using Volo.Abp.Modularity;
+
+namespace Jalrinix.StandardWork;
+
+public class StandardWorkDomainModule : AbpModule
+{
+}
