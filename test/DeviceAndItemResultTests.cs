@@ -36,7 +36,7 @@ public class DeviceAndItemResultTests(StandardWorkFixture fixture)
         var (deviceId, identity) = (r[0].DeviceId, r[0].WorkResultIdentity);
         var repository = fixture.Get<IDeviceInspectResultRepository>();
 
-        Assert.Equal(r[0].Id, (await repository.FindAsync(deviceId, identity)).Id);
+        Assert.Equal(r[2].Id, (await repository.FindAsync(deviceId, r[2].WorkResultIdentity)).Id);
         Assert.Equal(Ids(r[..2]), Ids((await repository.GetListByResultAsync(identity)).OrderBy(x => x.CreationTime)));
         Assert.Equal(Ids(r.Where(x => x.Status > 0)), Ids((await repository.DeviceHistoryDataAsync(deviceId)).OrderBy(x => x.CreationTime)));
         Assert.Equal(Ids(r[2..]), Ids(await repository.DeviceHistoryDataAsync(deviceId, Day.AddHours(2), Day.AddHours(3))));

@@ -18,8 +18,8 @@ public class WorkResultTests(StandardWorkFixture fixture)
 
     /// <summary>
     /// Two works of one organization unit and three results, known by their start hour: 8 and 10 of
-    /// Alpha, 12 of Beta. 8 is completed and took 30% over the work's average, 10 is running and
-    /// audited by Alpha's auditor, 12 timed out, has no end, no statistics and another's audit.
+    /// Alpha, 12 of Beta. 8 is completed, took 30% over the work's average and has another user's
+    /// audit, 10 is running and audited by Alpha's auditor, 12 timed out, has no end and no statistics.
     /// </summary>
     private async Task<Seeded> SeedAsync()
     {
@@ -44,7 +44,7 @@ public class WorkResultTests(StandardWorkFixture fixture)
             new WorkResultStatistics { WorkResultId = results[0].Id, Duration = 130, HighestPonderance = ImportanceLevel.Major },
             new WorkResultStatistics { WorkResultId = results[1].Id, Duration = 110 },
             new WorkAudit { WorkResultId = results[1].Id, UserId = auditor },
-            new WorkAudit { WorkResultId = results[2].Id, UserId = Guid.NewGuid(), Comprehensive = true });
+            new WorkAudit { WorkResultId = results[0].Id, UserId = Guid.NewGuid(), Comprehensive = true });
         return seeded;
     }
 
@@ -129,7 +129,8 @@ public class WorkResultTests(StandardWorkFixture fixture)
         Assert.Equal(new[] { 10, 8 }, Hours(await List(auditor: s.Auditor)));
         Assert.Equal(new[] { 10 }, Hours(await List(auditor: s.Auditor, audited: true)));
         Assert.Equal(new[] { 8 }, Hours(await List(auditor: s.Auditor, audited: false)));
-        Assert.Equal(new[] { 12, 10 }, Hours(await List(audited: true)));
+        Assert.Equal(new[] { 10, 8 }, Hours(await List(audited: true)));
+        Assert.Equal(new[] { 12 }, Hours(await List(audited: false)));
         Assert.Equal(new[] { 8 }, Hours(await List(submitor: s.Submitor)));
         Assert.Equal(new[] { 10 }, Hours(await List(workResultIds: new() { s.Results[1].Id })));
         Assert.Equal(3, await repository.GetCountAsync(organizationUnitId: s.Unit));
@@ -196,7 +197,7 @@ public class WorkResultTests(StandardWorkFixture fixture)
         Assert.Null(await audits.GetbyAuditorAsync(s.Results[2].Id, s.Auditor));
         Assert.Equal(2, (await audits.GetListbyIds(s.Results.Select(x => x.Id).ToArray())).Count);
         Assert.True((await audits.GetListbyIds()).Count >= 2);
-        Assert.NotNull(await audits.GetComprehensiveAsync(s.Results[2].Id));
+        Assert.NotNull(await audits.GetComprehensiveAsync(s.Results[0].Id));
         Assert.Null(await audits.GetComprehensiveAsync(s.Results[1].Id));
     }
 
