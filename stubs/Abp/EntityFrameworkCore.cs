@@ -1,6 +1,6 @@
-// Stand-in for ABP's Volo.Abp.EntityFrameworkCore (not served here): the DbContext base, the
-// per-scope context provider, the Npgsql option and the DbContext registration, handing the work on
-// to EF Core and Npgsql.
+// Stand-in for ABP's Volo.Abp.EntityFrameworkCore and Volo.Abp.EntityFrameworkCore.PostgreSql (not
+// served here): the DbContext base, the per-scope context provider, the Npgsql option and the
+// DbContext registration, handing the work on to EF Core and Npgsql.
 using System.Linq.Expressions;
 using System.Reflection;
 using Microsoft.EntityFrameworkCore;

@@ -88,10 +88,9 @@ namespace Jalrinix.StandardWork.Exec.EntityFrameworkCore
         {
             // The filters are those of GetCountAsync. Sorting is a dynamic expression string
             // parsed at run time, so it must name a property of DeviceInspectResult. Null falls
-            // back to CreationTime. Paging runs after
-            // ordering, so skipCount 20 with maxResultCount 10 returns the 21st to 30th rows. Rows
-            // are read without tracking, so changes made to them are not saved through this
-            // context.
+            // back to CreationTime. Paging runs after ordering, so skipCount 20 with
+            // maxResultCount 10 returns the 21st to 30th rows. Rows are read without tracking, so
+            // changes made to them are not saved through this context.
             return await (await GetQueryableAsync())
                  .AsNoTracking()
                  .WhereIf(workId != null, x => x.WorkId == workId)
