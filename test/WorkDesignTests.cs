@@ -59,7 +59,7 @@ public class WorkDesignTests(StandardWorkFixture fixture)
         var condition = new Condition { TaskId = tasks[0].Id, ConditionName = "High" };
         condition.Actions.Add(new ConditionAction { Action = "Notify" });
         condition.Actions.Add(new ConditionAction { Action = "Repair" });
-        await fixture.SeedAsync(condition);
+        await fixture.SeedAsync(condition, new Condition { TaskId = tasks[0].Id, ConditionName = "Low" });
         var repository = fixture.Get<IWorkTaskRepository>();
 
         Assert.Equal(tasks[0].Id, (await repository.GetAsync(group.Id, deviceId, tasks[0].InspectItemId)).Id);
@@ -73,12 +73,15 @@ public class WorkDesignTests(StandardWorkFixture fixture)
         Assert.Equal(0, await repository.GetCurrentSortAsync(Guid.NewGuid()));
         Assert.Equal(new[] { tasks[1].Id }, (await repository.GetListBySortNumAsync(group.Id, 1, 2)).Select(x => x.Id));
 
-        var all = await repository.GetListAllAsync(group.Id);
+        var all = await repository.GetListAllAsync(group.Id, includeConditions: true);
         Assert.Equal(tasks.Select(x => x.Id), all.Select(x => x.Id));
-        Assert.Equal(2, Assert.Single(all[0].Conditions).Actions.Count);
+        Assert.Equal(2, all[0].Conditions.Single(x => x.ConditionName == "High").Actions.Count);
         Assert.Empty(all[1].Conditions);
-        var page = Assert.Single(await fixture.Get<IWorkTaskRepository>().GetListAsync(group.Id, maxResultCount: 1));
-        Assert.Equal(2, Assert.Single(page.Conditions).Actions.Count);
+        var page = Assert.Single(await fixture.Get<IWorkTaskRepository>().GetListAsync(group.Id, includeConditions: true, maxResultCount: 1));
+        Assert.Equal(2, page.Conditions.Count);
+        Assert.Equal(tasks[1].Id, Assert.Single(await fixture.Get<IWorkTaskRepository>().GetListAsync(group.Id, skipCount: 1, maxResultCount: 1)).Id);
+        Assert.All(await fixture.Get<IWorkTaskRepository>().GetListAllAsync(group.Id), x => Assert.Empty(x.Conditions));
+        Assert.Empty((await fixture.Get<IWorkTaskRepository>().GetListAsync(group.Id))[0].Conditions);
     }
 
     [Fact]

@@ -127,23 +127,14 @@ namespace Jalrinix.StandardWork.WorkDesign.Tasks
             int skipCount = 0,
             CancellationToken cancellationToken = default)
         {
-            var dbContext = await GetDbContextAsync();
-            // Skip and max count apply to joined task and condition rows, not to tasks, so a task
-            // with three conditions takes three of the rows and may be split across two pages.
+            // Skip and max count apply to tasks; each task of the page comes with all of its
+            // conditions and their actions when includeConditions is true.
             return await (await GetQueryableAsync()).WhereIf(taskGroupId.HasValue, x => x.TaskGroupId == taskGroupId.Value)
                 .WhereIf(deviceId.HasValue, x => x.DeviceId == deviceId.Value)
-                .GroupJoin(dbContext.Conditions.Include(x => x.Actions), t => t.Id, condition => condition.TaskId, (t, temp) => new { t, temp })
-                .SelectMany(h => h.temp.DefaultIfEmpty(), (h, c) => new { task = h.t, c })
-                .OrderBy(x => x.task.CreationTime)
+                .IncludeConditions(includeConditions)
+                .OrderBy(x => x.CreationTime)
                 .PageBy(skipCount, maxResultCount)
-                .ToListAsync(GetCancellationToken(cancellationToken)).ConfigureAwait(false) is { } tasks ?
-                tasks.GroupBy(x => x.task).Select(x =>
-                {
-                    // Drops the null produced for a task without conditions, so such a task gets
-                    // an empty list rather than a list holding null.
-                    x.Key.Conditions = x.Where(x => x.c is not null).Select(x => x.c).ToList();
-                    return x.Key;
-                }).ToList() : new List<WorkTask>();
+                .ToListAsync(GetCancellationToken(cancellationToken)).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -170,21 +161,12 @@ namespace Jalrinix.StandardWork.WorkDesign.Tasks
             bool includeConditions = false,
             CancellationToken cancellationToken = default)
         {
-            var dbContext = await GetDbContextAsync();
-            // Unlike GetListAsync there is no paging, so every matching task and condition row is
-            // loaded, oldest task first.
+            // Unlike GetListAsync there is no paging, so every matching task is loaded, oldest
+            // first.
             return await (await GetQueryableAsync()).WhereIf(taskGroupId.HasValue, x => x.TaskGroupId == taskGroupId.Value)
                 .WhereIf(deviceId.HasValue, x => x.DeviceId == deviceId.Value)
-                .GroupJoin(dbContext.Conditions.Include(x => x.Actions), t => t.Id, condition => condition.TaskId, (t, temp) => new { t, temp })
-                .SelectMany(h => h.temp.DefaultIfEmpty(), (h, c) => new { task = h.t, c })
-                .OrderBy(x => x.task.CreationTime).ToListAsync(GetCancellationToken(cancellationToken)).ConfigureAwait(false) is { } tasks ?
-                tasks.GroupBy(x => x.task).Select(x =>
-                {
-                    // Drops the null produced for a task without conditions, so such a task gets
-                    // an empty list rather than a list holding null.
-                    x.Key.Conditions = x.Where(x => x.c is not null).Select(x => x.c).ToList();
-                    return x.Key;
-                }).ToList() : new List<WorkTask>();
+                .IncludeConditions(includeConditions)
+                .OrderBy(x => x.CreationTime).ToListAsync(GetCancellationToken(cancellationToken)).ConfigureAwait(false);
         }
 
         /// <summary>
