@@ -67,7 +67,9 @@ public class WorkResultTests(StandardWorkFixture fixture)
         Assert.Equal(s.ExecUser, Assert.Single(found.ExecUsers).UserId);
         Assert.Equal(s.Results[1].Id, (await repository.FindByIdentifier(s.Results[1].WorkResultIdentity)).Id);
         Assert.Equal(s.Results[2].Id, (await repository.FindByWorkId(s.Beta.Id)).Id);
-        Assert.Single((await repository.FindDetailAsync(s.Results[0].WorkResultIdentity)).Work.Details);
+        var detail = await fixture.Get<IWorkResultRepository>().FindDetailAsync(s.Results[0].WorkResultIdentity);
+        Assert.Single(detail.Work.Details);
+        Assert.Equal(s.ExecUser, Assert.Single(detail.ExecUsers).UserId);
 
         found.WorkExecStatus = WorkflowStatus.TimedOut;
         await repository.UpdateWorkResultAsync(found);

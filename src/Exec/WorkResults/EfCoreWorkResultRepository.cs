@@ -152,7 +152,7 @@ namespace Jalrinix.StandardWork.Exec.WorkResults
             CancellationToken cancellationToken = default)
         {
             return await (await GetQueryableAsync())
-                .IncludesDetails()
+                .IncludesDetails(true)
                 .FirstOrDefaultAsync(x => x.WorkResultIdentity == workResultIdentity, GetCancellationToken(cancellationToken))
                 .ConfigureAwait(false);
         }
