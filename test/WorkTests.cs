@@ -72,13 +72,13 @@ public class WorkTests(StandardWorkFixture fixture)
             Add(7, unit, type: WorkType.Maintenance));
         var works = fixture.Get<IWorkRepository>();
 
-        Assert.Equal(new[] { "1", "2", "3", "6" }, (await works.GetListAsync(creator, new() { unit })).Select(x => x.Title));
+        Assert.Equal(new[] { "1", "2", "3", "6", "7" }, (await works.GetListAsync(creator, new() { unit })).Select(x => x.Title));
         Assert.Equal(new[] { "2", "3" }, (await works.GetListAsync(creator, new() { unit }, skipCount: 1, maxResultCount: 2)).Select(x => x.Title));
-        Assert.Equal(new[] { "1", "3", "4" }, (await works.GetListAsync(creator, new() { unit }, userId, WorkState.Published, withOpened: true)).Select(x => x.Title));
-        Assert.Equal(3, await works.GetCountAsync(creator, new() { unit }, userId, WorkState.Published, withOpened: true));
+        Assert.Equal(new[] { "1", "3", "4", "7" }, (await works.GetListAsync(creator, new() { unit }, userId, WorkState.Published, withOpened: true)).Select(x => x.Title));
+        Assert.Equal(4, await works.GetCountAsync(creator, new() { unit }, userId, WorkState.Published, withOpened: true));
         Assert.Equal(new[] { "7" }, (await works.GetListAsync(creator, workType: WorkType.Maintenance)).Select(x => x.Title));
-        Assert.Equal(7, await works.GetCountAsync(creator, workType: null));
-        Assert.Equal(4, (await works.GetWorkDescListAsync(creator, new() { unit }, userId, withOpened: true)).Count);
+        Assert.Equal(7, await works.GetCountAsync(creator));
+        Assert.Equal(5, (await works.GetWorkDescListAsync(creator, new() { unit }, userId, withOpened: true)).Count);
     }
 
     [Fact]

@@ -14,7 +14,7 @@ public interface IWorkRepository : IRepository<Work, Guid>
         Guid? userId = null,
         WorkState? state = null,
         bool withOpened = false,
-        WorkType? workType = default(WorkType),
+        WorkType? workType = null,
         CancellationToken cancellationToken = default);
 
     Task<IList<Work>> GetListAsync(
@@ -23,7 +23,7 @@ public interface IWorkRepository : IRepository<Work, Guid>
         Guid? userId = null,
         WorkState? state = null,
         bool withOpened = false,
-        WorkType? workType = default(WorkType),
+        WorkType? workType = null,
         bool includeDetails = true,
         int maxResultCount = int.MaxValue,
         int skipCount = 0,
@@ -38,5 +38,5 @@ public interface IWorkRepository : IRepository<Work, Guid>
     Task<List<Work>> GetListByIdsAsync(IList<Guid> ids);
 
     Task<List<WorkDesc>> GetWorkDescListAsync(Guid? creator = null, List<Guid> organizationUnits = null, Guid? userId = null,
-        WorkState? state = null, bool withOpened = false, WorkType? workType = default(WorkType), CancellationToken cancellationToken = default);
+        WorkState? state = null, bool withOpened = false, WorkType? workType = null, CancellationToken cancellationToken = default);
 }

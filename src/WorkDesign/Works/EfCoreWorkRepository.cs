@@ -57,7 +57,7 @@ public class EfCoreWorkRepository : EfCoreRepository<IStandardWorkDbContext, Wor
         Guid? userId = null,
         WorkState? state = null,
         bool withOpened = false,
-        WorkType? workType = default(WorkType),
+        WorkType? workType = null,
         CancellationToken cancellationToken = default)
     {
         // Uses the same filters as GetListAsync, so the count matches the paged list total.
@@ -78,7 +78,7 @@ public class EfCoreWorkRepository : EfCoreRepository<IStandardWorkDbContext, Wor
         Guid? userId = null,
         WorkState? state = null,
         bool withOpened = false,
-        WorkType? workType = default(WorkType),
+        WorkType? workType = null,
         bool includeDetails = true,
         int maxResultCount = int.MaxValue,
         int skipCount = 0,
@@ -149,7 +149,7 @@ public class EfCoreWorkRepository : EfCoreRepository<IStandardWorkDbContext, Wor
     }
 
     public async Task<List<WorkDesc>> GetWorkDescListAsync(Guid? creator = null, List<Guid>? organizationUnits = null, Guid? userId = null,
-        WorkState? state = null, bool withOpened = false, WorkType? workType = default(WorkType), CancellationToken cancellationToken = default)
+        WorkState? state = null, bool withOpened = false, WorkType? workType = null, CancellationToken cancellationToken = default)
     {
         var queryable = (await GetQueryableAsync())
             .WhereIf(creator.HasValue, x => x.CreatorId.HasValue && x.CreatorId.Value == creator.Value)
