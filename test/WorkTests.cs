@@ -1,5 +1,3 @@
-using Jalrinix.AbpExtensions.ErrorCodes;
-using Jalrinix.StandardWork.WorkDesign;
 using Jalrinix.StandardWork.WorkDesign.TaskGroups;
 using Jalrinix.StandardWork.WorkDesign.Tasks;
 using Jalrinix.StandardWork.WorkDesign.Works;
@@ -82,15 +80,14 @@ public class WorkTests(StandardWorkFixture fixture)
     }
 
     [Fact]
-    public async Task Missing_work_reads_as_null_and_a_failing_get_as_WorkNotFound()
+    public async Task Missing_work_reads_as_null_and_a_cancelled_get_stays_a_cancellation()
     {
         var works = fixture.Get<IWorkRepository>();
         Assert.Null(await works.GetAsync(Guid.NewGuid()));
         Assert.Null(await works.FindWithDetailsAsync(Guid.NewGuid()));
         Assert.Null(await works.GetUserIdsAsync(Guid.NewGuid()));
 
-        var exception = await Assert.ThrowsAsync<JalrizoUserFriendlyException>(() =>
+        await Assert.ThrowsAnyAsync<OperationCanceledException>(() =>
             works.GetAsync(Guid.NewGuid(), true, new CancellationToken(true)));
-        Assert.Equal(fixture.Get<WorkDesignErrorDescriber>().WorkNotFound.Code, exception.Error.Code);
     }
 }

@@ -71,8 +71,8 @@ namespace Jalrinix.StandardWork.WorkDesign.Tasks
         /// <returns>返回工作任务数量</returns>
         public async Task<int> GetCountByWorkAsync(Guid workId, Guid deviceId, string? version = null, CancellationToken cancellationToken = default)
         {
-            // Any failure, including a missing work, a work without a current version or no
-            // matching task group, is caught and reported as a count of 0.
+            // A missing work, a work without a current version or no matching task group is
+            // reported as a count of 0; other failures are thrown.
             try
             {
                 var work = await (await GetDbContextAsync()).Works.Include(x => x.Details).FirstOrDefaultAsync(x => x.Id == workId);
@@ -83,7 +83,7 @@ namespace Jalrinix.StandardWork.WorkDesign.Tasks
                 // filters the count.
                 return await GetCountAsync(taskGroup.Id, deviceId, cancellationToken);
             }
-            catch (Exception)
+            catch (NullReferenceException)
             {
                 return 0;
             }

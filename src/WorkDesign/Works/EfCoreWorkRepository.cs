@@ -1,6 +1,7 @@
 using System.Linq;
 using System;
 using System.Collections.Generic;
+using System.Data.Common;
 using System.Linq.Dynamic.Core;
 using System.Linq.Expressions;
 using System.Threading;
@@ -100,13 +101,13 @@ public class EfCoreWorkRepository : EfCoreRepository<IStandardWorkDbContext, Wor
     public override async Task<Work?> GetAsync(Guid id, bool includeDetails = true,
         CancellationToken cancellationToken = default)
     {
-        // Any failure during the query is reported as work-not-found. A missing id itself returns
-        // null rather than throwing.
+        // A failure during the query is reported as work-not-found, except cancellation and
+        // database errors, which are thrown as they are. A missing id returns null.
         try
         {
             return await((await GetDbSetAsync()).IncludeDetails(includeDetails)).FirstOrDefaultAsync(x => x.Id == id, cancellationToken);
         }
-        catch (Exception)
+        catch (Exception e) when (e is not (OperationCanceledException or DbException))
         {
             throw new JalrizoUserFriendlyException(ErrorDescriber.WorkNotFound);
         }
