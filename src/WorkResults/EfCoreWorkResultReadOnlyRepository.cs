@@ -93,12 +93,12 @@ namespace Jalrinix.StandardWork.WorkResults
 
 
             // Looks up by WorkResultIdentity, not by the primary key Id; when nothing matches,
-            // workResult is null and the next query dereferences it.
+            // Result and Statistics stay null.
             var r = await (await GetQueryableAsync()).FirstOrDefaultAsync(x => x.WorkResultIdentity == workResultIdentity);
             var workResult = r;
             output.Result = workResult;
 
-            var s = await dbContext.WorkResultStatistics
+            var s = workResult == null ? null : await dbContext.WorkResultStatistics
                 .FirstOrDefaultAsync(x => x.WorkResultId == workResult.Id);
             var workResultStatistics = s;
             output.Statistics = workResultStatistics;
@@ -122,13 +122,14 @@ namespace Jalrinix.StandardWork.WorkResults
                 .ToListAsync();
             var deviceStatistics = d1;
 
-            // Statistics and item results are matched on DeviceId, so if two device results share
-            // a DeviceId both get the first statistics row and the same items.
+            // Statistics are matched on the device result's Id; item results carry no device
+            // result key and are matched on DeviceId, so two device results sharing a DeviceId get
+            // the same items.
             output.DeviceResults = deviceInspectResults.Select(x =>
             {
                 return new DeviceResultWithDetails()
                 {
-                    Result = x, Statistics = deviceStatistics.FirstOrDefault(d => d.DeviceId == x.DeviceId),
+                    Result = x, Statistics = deviceStatistics.FirstOrDefault(d => d.DeviceResultId == x.Id),
                     InspectItemResults = inspectItemResults.Where(a => a.DeviceId == x.DeviceId).ToList()
                 };
             }).ToList();

@@ -118,8 +118,8 @@ public class EfCoreWorkRepository : EfCoreRepository<IStandardWorkDbContext, Wor
         var dbSet = await GetDbContextAsync();
         var work = await(await GetQueryableAsync()).Include(x => x.Details).FirstOrDefaultAsync(x => x.Id == workId);
         // When no version is given, the work's current version is used, which needs Details
-        // loaded. An unknown workId with no version fails on the null work.
-        var currentVersion = version.IsNullOrEmpty() ? work!.CurrentVersion!.Version : version;
+        // loaded. An unknown workId or a work without a current version counts no groups.
+        var currentVersion = version.IsNullOrEmpty() ? work?.CurrentVersion?.Version : version;
 
         return await dbSet.TaskGroups.Where(x => x.WorkId == workId).Where(x => x.WorkVersion == currentVersion)
             .CountAsync();
@@ -128,7 +128,7 @@ public class EfCoreWorkRepository : EfCoreRepository<IStandardWorkDbContext, Wor
     public async Task<int> GetTaskCountAsync(Guid workId, string? version = null)
     {
         var work = await(await GetQueryableAsync()).Include(x => x.Details).FirstOrDefaultAsync(x => x.Id == workId);
-        var currentVersion = version.IsNullOrEmpty() ? work!.CurrentVersion!.Version : version;
+        var currentVersion = version.IsNullOrEmpty() ? work?.CurrentVersion?.Version : version;
 
         var dbSet = await GetDbContextAsync();
         // Task group ids are read into memory first, and tasks are then counted by those ids.
