@@ -4,7 +4,7 @@ namespace Jalrinix.StandardWork.Exec.Statistics;
 
 public interface IDeviceStatisticsRepository : IRepository<DeviceStatistics, Guid>
 {
-    Task<DeviceStatistics> FindByDeviceId(Guid deviced);
+    Task<DeviceStatistics> FindByDeviceId(Guid deviceId);
 
     Task<IList<DeviceStatistics>> GetListAsync(params Guid[] ids);
 }

@@ -20,9 +20,9 @@ namespace Jalrinix.StandardWork.Exec.Statistics
         /// Returns the first matching row or null; if several rows share a device id, which one
         /// comes back is not fixed because no ordering is applied.
         /// </summary>
-        public async Task<DeviceStatistics> FindByDeviceId(Guid deviced)
+        public async Task<DeviceStatistics> FindByDeviceId(Guid deviceId)
         {
-            return await (await GetQueryableAsync()).FirstOrDefaultAsync(x => x.DeviceId == deviced);
+            return await (await GetQueryableAsync()).FirstOrDefaultAsync(x => x.DeviceId == deviceId);
         }
 
         /// <summary>

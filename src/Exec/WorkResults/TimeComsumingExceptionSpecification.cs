@@ -10,7 +10,7 @@ namespace Jalrinix.StandardWork.Exec.WorkResults
     public class TimeComsumingExceptionSpecification : Specification<WorkResultQueryModel>
     {
         //耗时异常系数
-        public const double TxishimeConsumingCoefficient = 0.2;
+        public const double TimeConsumingCoefficient = 0.2;
 
         /// <summary>
         /// A run is flagged when its duration is more than 20% above the task average. For example,
@@ -21,7 +21,7 @@ namespace Jalrinix.StandardWork.Exec.WorkResults
         {
             // The Duration > AverageTimeConsuming check comes before the ratio, so only slower
             // runs reach the division.
-            return (x => x.WorkStatistics != null && x.ResultStatistics != null && x.ResultStatistics.Duration > x.WorkStatistics.AverageTimeConsuming && (x.ResultStatistics.Duration - x.WorkStatistics.AverageTimeConsuming) / x.WorkStatistics.AverageTimeConsuming > TxishimeConsumingCoefficient);
+            return (x => x.WorkStatistics != null && x.ResultStatistics != null && x.ResultStatistics.Duration > x.WorkStatistics.AverageTimeConsuming && (x.ResultStatistics.Duration - x.WorkStatistics.AverageTimeConsuming) / x.WorkStatistics.AverageTimeConsuming > TimeConsumingCoefficient);
         }
     }
 
