@@ -63,7 +63,7 @@ namespace Jalrinix.StandardWork.Exec.EntityFrameworkCore
                  .WhereIf(userId != null, x => x.CreatorId != null && x.CreatorId == userId.Value)
                  .WhereIf(deviceId != null, x => x.DeviceId == deviceId)
                  .WhereIf(status == 1, x => x.Status == status)
-                .WhereIf(resultStatus != null, x => (int?)x.ResultStatus == (int?)resultStatus)
+                .WhereIf(resultStatus != null, x => x.ResultStatus == resultStatus)
                  .WhereIf(beginTime != null, x => x.CreationTime >= beginTime.Value)
                  .WhereIf(endTime != null, x => x.CreationTime <= endTime.Value)
                  .CountAsync(GetCancellationToken(cancellationToken)).ConfigureAwait(false);
@@ -98,7 +98,7 @@ namespace Jalrinix.StandardWork.Exec.EntityFrameworkCore
                  .WhereIf(userId != null, x => x.CreatorId != null && x.CreatorId == userId.Value)
                  .WhereIf(deviceId != null, x => x.DeviceId == deviceId)
                  .WhereIf(status == 1, x => x.Status == status)
-                .WhereIf(resultStatus != null, x => (int?)x.ResultStatus == (int?)resultStatus)
+                .WhereIf(resultStatus != null, x => x.ResultStatus == resultStatus)
                  .WhereIf(beginTime != null, x => x.CreationTime >= beginTime.Value)
                  .WhereIf(endTime != null, x => x.CreationTime <= endTime.Value)
                .OrderBy(sorting ?? nameof(DeviceInspectResult.CreationTime))

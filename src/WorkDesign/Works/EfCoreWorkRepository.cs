@@ -68,8 +68,8 @@ public class EfCoreWorkRepository : EfCoreRepository<IStandardWorkDbContext, Wor
                 .WhereIf(organizationUnits != null, x => withOpened && x.IsOpen || organizationUnits!.Contains(x.OrganizationUnitId)
                 )
                 .WhereIf(userId.HasValue, x => withOpened && x.IsOpen || !x.Users.Any() || x.Users.Any(u => u.UserId == userId.Value))
-                .WhereIf(state.HasValue, x => (int)x.State == (int)state!)
-                .WhereIf(workType.HasValue, x => (int)x.WorkType == (int)workType!)
+                .WhereIf(state.HasValue, x => x.State == state)
+                .WhereIf(workType.HasValue, x => x.WorkType == workType)
             ).CountAsync(GetCancellationToken(cancellationToken)).ConfigureAwait(false);
     }
 
@@ -91,8 +91,8 @@ public class EfCoreWorkRepository : EfCoreRepository<IStandardWorkDbContext, Wor
             .WhereIf(creator.HasValue, x => x.CreatorId.HasValue && x.CreatorId.Value == creator.Value)
             .WhereIf(organizationUnits != null, x => withOpened && x.IsOpen || organizationUnits!.Contains(x.OrganizationUnitId))
             .WhereIf(userId.HasValue, x => withOpened && x.IsOpen || !x.Users.Any() || x.Users.Any(u => u.UserId == userId.Value))
-            .WhereIf(state.HasValue, x => (int)x.State == (int)state!)
-            .WhereIf(workType.HasValue, x => (int)x.WorkType == (int)workType!)
+            .WhereIf(state.HasValue, x => x.State == state)
+            .WhereIf(workType.HasValue, x => x.WorkType == workType)
             .OrderBy("CreationTime")
             .PageBy(skipCount, maxResultCount)
         ).ToListAsync(GetCancellationToken(cancellationToken)).ConfigureAwait(false);
@@ -157,8 +157,8 @@ public class EfCoreWorkRepository : EfCoreRepository<IStandardWorkDbContext, Wor
             .WhereIf(organizationUnits != null, x => withOpened && x.IsOpen || organizationUnits!.Contains(x.OrganizationUnitId)
             )
             .WhereIf(userId.HasValue, x => withOpened && x.IsOpen || !x.Users.Any() || x.Users.Any(u => u.UserId == userId.Value))
-            .WhereIf(state.HasValue, x => (int)x.State == (int)state!)
-            .WhereIf(workType.HasValue, x => (int)x.WorkType == (int)workType!);
+            .WhereIf(state.HasValue, x => x.State == state)
+            .WhereIf(workType.HasValue, x => x.WorkType == workType);
         var dbSet = await GetDbContextAsync();
 
         // Details are included because CurrentVersion is read from them after the query; works
