@@ -94,33 +94,28 @@ namespace Jalrinix.StandardWork.WorkResults
 
             // Looks up by WorkResultIdentity, not by the primary key Id; when nothing matches,
             // Result and Statistics stay null.
-            var r = await (await GetQueryableAsync()).FirstOrDefaultAsync(x => x.WorkResultIdentity == workResultIdentity);
-            var workResult = r;
+            var workResult = await (await GetQueryableAsync()).FirstOrDefaultAsync(x => x.WorkResultIdentity == workResultIdentity);
             output.Result = workResult;
 
-            var s = workResult == null ? null : await dbContext.WorkResultStatistics
+            var workResultStatistics = workResult == null ? null : await dbContext.WorkResultStatistics
                 .FirstOrDefaultAsync(x => x.WorkResultId == workResult.Id);
-            var workResultStatistics = s;
             output.Statistics = workResultStatistics;
 
             // Device and item results are keyed by WorkResultIdentity, while statistics are keyed
             // by the result's Id.
-            var d = await dbContext.DeviceInspectResults
+            var deviceInspectResults = await dbContext.DeviceInspectResults
                 .Where(x => x.WorkResultIdentity == workResultIdentity)
                 .ToListAsync();
-            var deviceInspectResults = d;
 
-            var i = await dbContext.InspectItemResults
+            var inspectItemResults = await dbContext.InspectItemResults
                 .Where(x => x.WorkResultIdentity == workResultIdentity)
                 .ToListAsync();
-            var inspectItemResults = i;
 
             // Filters statistics on the ids of the devices already loaded; with no device results
             // the id list is empty and so is this list.
-            var d1 = await dbContext.DeviceResultStatistics.Where(x =>
+            var deviceStatistics = await dbContext.DeviceResultStatistics.Where(x =>
                     deviceInspectResults.Select(d => d.Id).Contains(x.DeviceResultId))
                 .ToListAsync();
-            var deviceStatistics = d1;
 
             // Statistics are matched on the device result's Id; item results carry no device
             // result key and are matched on DeviceId, so two device results sharing a DeviceId get

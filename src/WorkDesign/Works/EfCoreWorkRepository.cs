@@ -115,13 +115,13 @@ public class EfCoreWorkRepository : EfCoreRepository<IStandardWorkDbContext, Wor
 
     public async Task<int> GetTaskGroupCountAsync(Guid workId, string? version = null)
     {
-        var dbSet = await GetDbContextAsync();
+        var dbContext = await GetDbContextAsync();
         var work = await(await GetQueryableAsync()).Include(x => x.Details).FirstOrDefaultAsync(x => x.Id == workId);
         // When no version is given, the work's current version is used, which needs Details
         // loaded. An unknown workId or a work without a current version counts no groups.
         var currentVersion = version.IsNullOrEmpty() ? work?.CurrentVersion?.Version : version;
 
-        return await dbSet.TaskGroups.Where(x => x.WorkId == workId).Where(x => x.WorkVersion == currentVersion)
+        return await dbContext.TaskGroups.Where(x => x.WorkId == workId).Where(x => x.WorkVersion == currentVersion)
             .CountAsync();
     }
 
@@ -130,11 +130,11 @@ public class EfCoreWorkRepository : EfCoreRepository<IStandardWorkDbContext, Wor
         var work = await(await GetQueryableAsync()).Include(x => x.Details).FirstOrDefaultAsync(x => x.Id == workId);
         var currentVersion = version.IsNullOrEmpty() ? work?.CurrentVersion?.Version : version;
 
-        var dbSet = await GetDbContextAsync();
+        var dbContext = await GetDbContextAsync();
         // Task group ids are read into memory first, and tasks are then counted by those ids.
-        var taskGroupIds = await dbSet.TaskGroups.Where(x => x.WorkId == workId).Where(x => x.WorkVersion == currentVersion)
+        var taskGroupIds = await dbContext.TaskGroups.Where(x => x.WorkId == workId).Where(x => x.WorkVersion == currentVersion)
             .Select(x => x.Id).ToListAsync();
-        return await dbSet.Tasks.Where(x => taskGroupIds.Contains(x.TaskGroupId)).CountAsync();
+        return await dbContext.Tasks.Where(x => taskGroupIds.Contains(x.TaskGroupId)).CountAsync();
     }
 
     public async Task<List<Guid>?> GetUserIdsAsync(Guid id)
@@ -159,7 +159,6 @@ public class EfCoreWorkRepository : EfCoreRepository<IStandardWorkDbContext, Wor
             .WhereIf(userId.HasValue, x => withOpened && x.IsOpen || !x.Users.Any() || x.Users.Any(u => u.UserId == userId.Value))
             .WhereIf(state.HasValue, x => x.State == state)
             .WhereIf(workType.HasValue, x => x.WorkType == workType);
-        var dbSet = await GetDbContextAsync();
 
         // Details are included because CurrentVersion is read from them after the query; works
         // without a current version yield null Version and VersionId.
