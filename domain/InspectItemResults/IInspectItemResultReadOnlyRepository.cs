@@ -5,5 +5,5 @@ namespace Jalrinix.StandardWork.InspectItemResults;
 
 public interface IInspectItemResultReadOnlyRepository : IReadOnlyBasicRepository<InspectItemResult, Guid>
 {
-    Task<List<InspectItemResult>> GetListAsync(Guid? deviceId, int skipCount = 0, int maxResultCount = 2147483647);
+    Task<List<InspectItemResult>> GetListAsync(Guid? deviceId, int skipCount = 0, int maxResultCount = int.MaxValue);
 }

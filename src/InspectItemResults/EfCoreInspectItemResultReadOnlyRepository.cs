@@ -17,11 +17,8 @@ namespace Jalrinix.StandardWork.InspectItemResults
     /// Read-only repository over inspect item results; queries here do not track entities, so
     /// changes to returned rows are not saved by the unit of work.
     /// </summary>
-    public class EfCoreInspectItemResultReadOnlyRepository : EfCoreRepository<IStandardWorkDbContext, InspectItemResult, Guid>, IInspectItemResultReadOnlyRepository, IReadOnlyBasicRepository<InspectItemResult>, IReadOnlyBasicRepository<InspectItemResult, Guid>, IRepository
+    public class EfCoreInspectItemResultReadOnlyRepository : EfCoreRepository<IStandardWorkDbContext, InspectItemResult, Guid>, IInspectItemResultReadOnlyRepository
     {
-        //
-        // 摘要:
-        //     Constructor.
         public EfCoreInspectItemResultReadOnlyRepository(IDbContextProvider<IStandardWorkDbContext> dbContextProvider)
             : base(dbContextProvider)
         {
@@ -33,7 +30,7 @@ namespace Jalrinix.StandardWork.InspectItemResults
         /// <param name="skipCount"></param>
         /// <param name="maxResultCount"></param>
         /// <returns></returns>
-        public async System.Threading.Tasks.Task<List<InspectItemResult>> GetListAsync(Guid? deviceId, int skipCount = 0, int maxResultCount = 2147483647)
+        public async Task<List<InspectItemResult>> GetListAsync(Guid? deviceId, int skipCount = 0, int maxResultCount = int.MaxValue)
         {
             // A null deviceId skips the filter and pages across all devices; AsNoTracking keeps
             // paged reads out of the change tracker.

@@ -18,11 +18,8 @@ namespace Jalrinix.StandardWork.InspectItemResults
     /// Repository for per-item result records, looked up by item with work result, by name with
     /// day, or by name list within a time window.
     /// </summary>
-    public class InspectItemResultRecordEfCoreRepository : EfCoreRepository<IStandardWorkDbContext, InspectItemResultRecord, Guid>, IInspectItemResultRecordRepository, IBasicRepository<InspectItemResultRecord>, IBasicRepository<InspectItemResultRecord, Guid>, IReadOnlyBasicRepository<InspectItemResultRecord>, IRepository, IReadOnlyBasicRepository<InspectItemResultRecord, Guid>
+    public class InspectItemResultRecordEfCoreRepository : EfCoreRepository<IStandardWorkDbContext, InspectItemResultRecord, Guid>, IInspectItemResultRecordRepository
     {
-        //
-        // 摘要:
-        //     Constructor.
         public InspectItemResultRecordEfCoreRepository(IDbContextProvider<IStandardWorkDbContext> dbContextProvider)
             : base(dbContextProvider)
         {

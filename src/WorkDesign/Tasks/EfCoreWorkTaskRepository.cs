@@ -106,7 +106,7 @@ namespace Jalrinix.StandardWork.WorkDesign.Tasks
             // MaxAsync over an empty non-nullable int sequence throws, so an empty group or device
             // returns 0 first. This check runs as its own query and does not receive the
             // cancellation token.
-            if (!await queryable.AnyAsync()) { return 0; };
+            if (!await queryable.AnyAsync()) { return 0; }
             return await queryable.MaxAsync(GetCancellationToken(cancellationToken)).ConfigureAwait(false);
         }
 
