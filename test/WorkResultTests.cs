@@ -25,10 +25,11 @@ public class WorkResultTests(StandardWorkFixture fixture)
     {
         var unit = Guid.NewGuid();
         var auditor = Guid.NewGuid();
-        var alpha = new Work { Title = "Alpha " + Guid.NewGuid(), OrganizationUnitId = unit, WorkGroupId = Guid.NewGuid() };
-        alpha.Details.Add(new WorkDetail { Version = "1.0", VersionNumber = 1 });
+        var alpha = WorkTests.NewWork("Alpha " + Guid.NewGuid(), unit, "1.0");
+        alpha.WorkGroupId = Guid.NewGuid();
         alpha.Auditors.Add(new WorkAuditor { UserId = auditor });
-        var beta = new Work { Title = "Beta " + Guid.NewGuid(), OrganizationUnitId = unit, WorkGroupId = Guid.NewGuid() };
+        var beta = WorkTests.NewWork("Beta " + Guid.NewGuid(), unit);
+        beta.WorkGroupId = Guid.NewGuid();
         await fixture.SeedAsync(alpha, beta);
         var results = new[]
         {
